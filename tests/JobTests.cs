@@ -113,6 +113,7 @@ public class JobTests
 	public void PlanesComeAndShotDownLeaveABlastAndAMovingWreckAndScore()
 	{
 		Begin();
+		Do($"player 0 3000 3000 0 0 0");
 		Do($"quest 5");
 		Assert.True(InBounds(Assert.Single(Made("Airplane")).transform.position));
 		Do($"wait 4.1");

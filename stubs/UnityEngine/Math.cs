@@ -51,16 +51,15 @@ namespace UnityEngine
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
 			t = Mathf.Clamp(t, 0, 1);
-			double dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-			float sign = dot < 0 ? -1 : 1;
+			double dot = Dot(a, b);
 			double angle = Math.Acos(Math.Min(Math.Abs(dot), 1));
 			if (angle < 1e-6)
 			{
 				return b;
 			}
-			float wa = (float)(Math.Sin((1 - t) * angle) / Math.Sin(angle));
-			float wb = sign * (float)(Math.Sin(t * angle) / Math.Sin(angle));
-			return new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
+			Quaternion q = Sum(Math.Sin((1 - t) * angle), a, Math.Sign(dot) * Math.Sin(t * angle), b);
+			// Brought back to unit length, which rounding would wear away over many steps.
+			return Sum(1 / Math.Sqrt(Dot(q, q)), q, 0, q);
 		}
 
 		public Vector3 eulerAngles
@@ -86,6 +85,8 @@ namespace UnityEngine
 			return v + q.w * twice + Vector3.Cross(axis, twice);
 		}
 
+		static double Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+		static Quaternion Sum(double u, Quaternion a, double v, Quaternion b) => new Quaternion((float)(u * a.x + v * b.x), (float)(u * a.y + v * b.y), (float)(u * a.z + v * b.z), (float)(u * a.w + v * b.w));
 		internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		internal static float Degrees(double radians) => (float)(radians * 180 / Math.PI);
 		static float Wrapped(double radians) => (Degrees(radians) + 360) % 360;
