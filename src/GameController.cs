@@ -157,13 +157,13 @@ public class GameController : MonoBehaviour
 
 		if (currentDist.name == lastDist)
 		{
-			// Records the rejected point's name, never the point actually used.
-			currentPoint = currentDist.name;
 			SpawnFindDist(lastDist, distPoints, spawnObject);
 		}
 
 		else
 		{
+			// Records the point used, so that the next spawn goes to another one.
+			currentPoint = currentDist.name;
 			Instantiate(spawnObject, currentDist.transform.position, currentDist.transform.rotation);
 		}
 	}
@@ -322,6 +322,7 @@ public class GameController : MonoBehaviour
 		shootButton.SetActive(true);
 
 		SpawnAirplane1();
+		StartCoroutine(SpawnAirplanes());
 	}
 
 	public void Quet4_Trucks()
