@@ -115,9 +115,8 @@ public class GameController : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		// Runs on every physics step while the target is met, so a new Win coroutine starts on
-		// each step.
-		if (score >= scoreThreushold)
+		// Starts the Win coroutine once, on the first physics step at the target.
+		if (score >= scoreThreushold && !isWin)
 		{
 			isWin = true;
 			StartCoroutine(Win());
@@ -151,11 +150,15 @@ public class GameController : MonoBehaviour
 
 	void SpawnFindDist(string lastDist, GameObject[] distPoints, GameObject spawnObject)
 	{
-		// Picks a random point and retries until its name differs from lastDist. With one point
-		// that matches it, the recursion never ends.
+		// Picks a random point and retries until its name differs from lastDist, while another
+		// point has a different name; with no points nothing is spawned.
+		if (distPoints.Length == 0)
+		{
+			return;
+		}
 		GameObject currentDist = distPoints[Random.Range(0, distPoints.Length)];
 
-		if (currentDist.name == lastDist)
+		if (currentDist.name == lastDist && distPoints.Any(point => point.name != lastDist))
 		{
 			SpawnFindDist(lastDist, distPoints, spawnObject);
 		}

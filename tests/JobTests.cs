@@ -99,6 +99,22 @@ public class JobTests
 		Assert.Equal(3, spots.Count);
 	}
 
+	// The only spot, though named as the last one, or none at all.
+	[Theory]
+	[InlineData(1)]
+	[InlineData(0)]
+	public void FireComesAtTheOnlySpotOrNoneWithoutSpots(int spots)
+	{
+		game = Scene.Build(1);
+		foreach (GameObject spot in Tagged("FireSpawnSpot").Skip(spots))
+		{
+			spot.SetActive(false);
+		}
+		PlayerLoop.Step();
+		Do($"quest 3");
+		Assert.Equal(Places("FireSpawnSpot"), Places("Fire"));
+	}
+
 	[Fact]
 	public void TruckQuestShowsTheGunAndPutsATruckAtAPvoPoint()
 	{
@@ -226,6 +242,9 @@ public class JobTests
 		Do($"wait 0.2");
 		Assert.False(game.gun.activeSelf);
 		Assert.Equal("Mission complete, stars: 3", game.uiGame.completeText.text);
+		Do($"quest 4");
+		Do($"wait 4.1");
+		Assert.True(game.gun.activeSelf);
 	}
 
 	[Fact]
