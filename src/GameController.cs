@@ -18,8 +18,8 @@ public class GameController : MonoBehaviour
 
 	public bool isWin;
 
-	private int scoreThreushold;
-	private string threusholdString;
+	private int scoreThreshold;
+	private string thresholdString;
 
 	private GameObject[] fireSpots;
 	private GameObject[] targetList;
@@ -33,7 +33,7 @@ public class GameController : MonoBehaviour
 
 	public GameObject Pointer2Departure;
 	public GameObject Fire;
-	private GameObject[] departuresPoints;
+	private GameObject[] departurePoints;
 
 	private string currentPoint = "FireSpawnSpot_1";
 
@@ -49,7 +49,7 @@ public class GameController : MonoBehaviour
 	public GameObject pvo;
 	private GameObject[] pvoPoints;
 
-	List<GameObject> collection = new List<GameObject>();
+	List<GameObject> sortedPvoPoints = new List<GameObject>();
 
 	public GameObject enemyPlane;
 	GameObject currentEnemy;
@@ -67,12 +67,12 @@ public class GameController : MonoBehaviour
 	{
         score = 0;
         // Target grows by three per level, e.g. level 2 needs 1 + 3 * 2 = 7 points.
-        scoreThreushold = 1 + 3 * MApplication.CurrentLevel;
+        scoreThreshold = 1 + 3 * MApplication.CurrentLevel;
         // This fixed value overrides any level chosen earlier, so Start always runs the
         // plane-versus-plane setup.
         chosenLevel = 7;
 
-        uiGame.SetScore(score.ToString() + "/" + scoreThreushold.ToString());
+        uiGame.SetScore(score.ToString() + "/" + scoreThreshold.ToString());
 
 		fireSpots = GameObject.FindGameObjectsWithTag("FireSpawnSpot");
 		targetList = GameObject.FindGameObjectsWithTag("Destination");
@@ -80,9 +80,9 @@ public class GameController : MonoBehaviour
 		pvoPoints = GameObject.FindGameObjectsWithTag("PVO_point");
 		// Sorted by name so each spawn point keeps a fixed index across runs, whatever order the
 		// tag search returns.
-		collection = pvoPoints.ToList();
-		collection.Sort(new GameObjectComparer());
-		departuresPoints = GameObject.FindGameObjectsWithTag("StartPoint");
+		sortedPvoPoints = pvoPoints.ToList();
+		sortedPvoPoints.Sort(new GameObjectComparer());
+		departurePoints = GameObject.FindGameObjectsWithTag("StartPoint");
 
 		if (chosenLevel == 1)
 		{
@@ -116,7 +116,7 @@ public class GameController : MonoBehaviour
 	private void FixedUpdate()
 	{
 		// Starts the Win coroutine once, on the first physics step at the target.
-		if (score >= scoreThreushold && !isWin)
+		if (score >= scoreThreshold && !isWin)
 		{
 			isWin = true;
 			StartCoroutine(Win());
@@ -141,11 +141,11 @@ public class GameController : MonoBehaviour
 		score += addScore;
         // Caps the score at the target so the label never shows more than the threshold, e.g. 8/7
         // becomes 7/7.
-        if (score > scoreThreushold)
+        if (score > scoreThreshold)
         {
-			score = scoreThreushold;
+			score = scoreThreshold;
         }
-		uiGame.SetScore(score.ToString() + "/" + scoreThreushold.ToString());
+		uiGame.SetScore(score.ToString() + "/" + scoreThreshold.ToString());
 	}
 
 	void SpawnFindDist(string lastDist, GameObject[] distPoints, GameObject spawnObject)
@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour
 	{
 		if (chosenLevel == 2)
 		{
-			SpawnFindDist(currentPoint, departuresPoints, Pointer2Departure);
+			SpawnFindDist(currentPoint, departurePoints, Pointer2Departure);
 		}
 	}
 
@@ -192,8 +192,8 @@ public class GameController : MonoBehaviour
 		if (chosenLevel == 4)
 		{
 			// Trucks use the sorted turret point list, not a separate set of points.
-			int randomPoint = Random.Range(0, collection.Count);
-			Instantiate(truck, collection[randomPoint].transform.position, collection[randomPoint].transform.rotation);
+			int randomPoint = Random.Range(0, sortedPvoPoints.Count);
+			Instantiate(truck, sortedPvoPoints[randomPoint].transform.position, sortedPvoPoints[randomPoint].transform.rotation);
 		}
 	}
 
@@ -287,8 +287,8 @@ public class GameController : MonoBehaviour
 	{
         if (chosenLevel == 6)
         {
-			int randomPoint = Random.Range(0, collection.Count);
-			Instantiate(pvo, collection[randomPoint].transform.position, collection[randomPoint].transform.rotation);
+			int randomPoint = Random.Range(0, sortedPvoPoints.Count);
+			Instantiate(pvo, sortedPvoPoints[randomPoint].transform.position, sortedPvoPoints[randomPoint].transform.rotation);
 		}
     }
 
