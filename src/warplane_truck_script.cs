@@ -171,7 +171,7 @@ public class warplane_truck_script : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(20);
 			// Speed varies from 60 to 100; the inspector value holds for the first 20 seconds.
-			thrust = 80f + Random.RandomRange(-20f, 20f);
+			thrust = 80f + Random.Range(-20f, 20f);
 		}
 	}
 

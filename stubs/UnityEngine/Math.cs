@@ -111,6 +111,5 @@ namespace UnityEngine
 		// The larger bound is left out.
 		public static int Range(int min, int max) => random.Next(min, max);
 		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-		public static float RandomRange(float min, float max) => Range(min, max);
 	}
 }
