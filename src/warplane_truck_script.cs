@@ -16,8 +16,8 @@ public class warplane_truck_script : MonoBehaviour {
 	private Vector3 heading;
 	private Vector3 direction;
 	private Vector3 upperPoint = new Vector3(1100f,1100f,855f); 	//point above the player's plane for attack
-	private float altitudeForFigth = 300f;							//set altitude above which the plane is prepared for the attack
-																	//other factors affecting altitudeForFigth are linked to the speed of the player
+	private float altitudeForFight = 300f;							//set altitude above which the plane is prepared for the attack
+																	//other factors affecting altitudeForFight are linked to the speed of the player
 	public GameObject blast;
 	public GameObject deadPlane;
 	public List<GameObject> collection = new List<GameObject>();
@@ -52,18 +52,18 @@ public class warplane_truck_script : MonoBehaviour {
 		// player lowers it to 150.
 		if(playerRigidBody.velocity.magnitude <= 1f)
 		{ 
-			altitudeForFigth = 300f;
+			altitudeForFight = 300f;
 		}
 		if (playerRigidBody.velocity.magnitude > 1f)
 		{ 
-			altitudeForFigth = 150f;
+			altitudeForFight = 150f;
 		}
-		if (playerAltitude >= altitudeForFigth)
+		if (playerAltitude >= altitudeForFight)
 		{
 			neededRotation = Quaternion.LookRotation(player.transform.position - transform.position); //normal tracking of the player
 		}
 		
-		if (playerAltitude < altitudeForFigth)
+		if (playerAltitude < altitudeForFight)
 		{ 
 			// The aim point is refreshed every step so the climb follows the player, 500 units
 			// above it.
@@ -134,9 +134,9 @@ public class warplane_truck_script : MonoBehaviour {
 		if (planeHP <= 0)
 		{
 			Instantiate(blast, transform.position, transform.rotation);
-			GameObject clone = Instantiate(deadPlane, transform.position, transform.rotation) as GameObject;
+			GameObject clone = Instantiate(deadPlane, transform.position, transform.rotation);
 			GameObject go = GameObject.Find("Plane_Dev_v1");
-			clone.transform.eulerAngles = new Vector3(go.transform.eulerAngles.x, go.transform.eulerAngles.y, go.transform.eulerAngles.z);
+			clone.transform.eulerAngles = go.transform.eulerAngles;
 			// The wreck keeps this plane's velocity, but its rotation comes from Plane_Dev_v1, not
 			// from this plane.
 			clone.GetComponent<Rigidbody>().velocity = gameObject.GetComponent<Rigidbody>().velocity;
