@@ -8,7 +8,7 @@ public class FireScript : MonoBehaviour
     {
 		// Only stores the lookup result, so a missing object leaves the field null and nothing
 		// fails here.
-		gameController = GameObject.Find($"GameController");
+		gameController = GameObject.Find("GameController");
     }
 
 	// Update is called once per frame
