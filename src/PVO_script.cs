@@ -22,9 +22,9 @@ public class PVO_script : MonoBehaviour
 	void Start()
 	{
 		player = GameObject.Find("Example");
-		tracerGenerator = gameObject.transform.Find("turret_2").gameObject.
-			transform.Find("particles_shooting (1)").gameObject.
-			transform.Find("shooting_tril_particles").gameObject;
+		tracerGenerator = transform.Find("turret_2").
+			Find("particles_shooting (1)").
+			Find("shooting_tril_particles").gameObject;
 		playerScript = player.GetComponent<PlayerScript>();
 	}
 
@@ -78,24 +78,24 @@ public class PVO_script : MonoBehaviour
                 {
 					// Flight time is distance over speed, e.g. 100 units at 50 units per second
 					// gives 2 seconds.
-					float timeBeforHit = Vector3.Distance(transform.position, hit.point) / bulletSpeed;
+					float timeBeforeHit = Vector3.Distance(transform.position, hit.point) / bulletSpeed;
 					
 
-					StartCoroutine(ForShootingInvoke(timeBeforHit, hit.point, transform.rotation));
+					StartCoroutine(ForShootingInvoke(timeBeforeHit, hit.point, transform.rotation));
 				}
 				
 			}
 		}
 	}
 
-	IEnumerator ForShootingInvoke(float timeBeforStart, Vector3 hitCoordinates, Quaternion hitRotation)
+	IEnumerator ForShootingInvoke(float timeBeforeStart, Vector3 hitCoordinates, Quaternion hitRotation)
     {
 		float playerSpeed = player.GetComponent<Rigidbody>().velocity.magnitude;
 		// Leads the shot by moving the hit point along the player's heading for the flight time.
-		hitCoordinates += player.transform.forward * playerSpeed * timeBeforStart;
+		hitCoordinates += player.transform.forward * playerSpeed * timeBeforeStart;
 		tracerIsDetermined = true;
 		transform.LookAt(hitCoordinates);
-		yield return new WaitForSeconds(timeBeforStart);
+		yield return new WaitForSeconds(timeBeforeStart);
 		tracerIsDetermined = false;
 		// Damage is dealt only if the player is within 25 units of the predicted point when the
 		// delay ends.
